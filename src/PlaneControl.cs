@@ -137,6 +137,7 @@ public class PlaneControl : BaseVehicle
             if (maxRangeBlocker != null) {
                 if (Vector3.Distance(transform.position, maxRangeBlocker.mapCenterOffset) > maxRangeBlocker.maxRange) {
                     fuel = Mathf.Clamp01(fuel - Time.deltaTime * 0.07f);
+                    currentFuelTime -= Time.deltaTime * 0.07f * fuelTime;
                 }
             }
 

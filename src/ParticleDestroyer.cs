@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ParticleDestroyer : MonoBehaviour
+{
+    void Start()
+    {
+        Destroy(gameObject, GetComponent<ParticleSystem>().duration);
+    }
+}
