@@ -162,7 +162,7 @@ public class PlaneControl : BaseVehicle
             desiredThrotle = Mathf.Clamp(desiredThrotle, (((minThrotle + maxThrotle) / 2f - minThrotle) + (minThrotle + maxThrotle) / 2f) * 0.4f, Mathf.Infinity);
         }
 
-        throtle = Mathf.Lerp(throtle, desiredThrotle, Time.deltaTime * 0.5f * ((lastThrotle < throtle) ? acceleration : 1f));
+        throtle = Mathf.Lerp(throtle, desiredThrotle, Time.deltaTime * 0.5f * ((lastThrotle < desiredThrotle) ? acceleration : 1f));
 
         if (fuelRunOut) {
             throtle = 0f;
@@ -378,19 +378,19 @@ public class PlaneControl : BaseVehicle
 
     IEnumerator ResetTrails()
     {
-        float defaultTime = 0f;
+        TrailRenderer[] trailRenderers = GetComponentsInChildren<TrailRenderer>();
+        float[] defaultTime = System.Array.ConvertAll(trailRenderers, trail => trail.time);
 
-        foreach (TrailRenderer trail in GetComponentsInChildren<TrailRenderer>())
+        foreach (TrailRenderer trail in trailRenderers)
         {
-            defaultTime = trail.time;
             trail.time = -1f;
         }
 
         yield return new WaitForEndOfFrame();
 
-        foreach (TrailRenderer trail in GetComponentsInChildren<TrailRenderer>())
+        for (int i = 0; i < trailRenderers.Length; i++)
         {
-            trail.time = defaultTime;
+            trailRenderers[i].time = defaultTime[i];
         }
     }
 

@@ -50,9 +50,10 @@ public class PlaneLevelTests
     {
         Engine.Run(1);
         Quaternion propeller = plane.propellers[0].localRotation;
+        plane.acceleration = 3f;
         Get<TouchSteering>().motorValue = 1f;
         Engine.Run(100);
-        Assert.InRange(plane.throtle, 28f, 30f);
+        Assert.InRange(plane.throtle, 29.5f, 30f);
         Assert.True(Quaternion.Angle(propeller, plane.propellers[0].localRotation) > 1f);
         Assert.Equal(0.1f + plane.throtle / plane.maxThrotle, plane.engineSound.volume, 3);
         Assert.True(plane.engineSound.isPlaying && plane.engineSound.pitch > 0.5f);
@@ -227,6 +228,7 @@ public class PlaneLevelTests
         Engine.Run(1);
         Buy(Item.protection);
         Assert.False(gui.buyProtectionPanel.activeSelf);
+        plane.gameObject.AddComponent<TrailRenderer>().time = 2f;
         gui.Continue();
         Assert.True(plane.gameObject.activeSelf && plane.enabled && first.gameObject.activeSelf);
         Assert.Equal(first.position - first.forward * plane.respawnOffset, plane.transform.position);
@@ -236,7 +238,7 @@ public class PlaneLevelTests
         TrailRenderer trail = plane.GetComponentsInChildren<TrailRenderer>()[0];
         Assert.Equal(-1f, trail.time);
         Engine.Run(1);
-        Assert.Equal(5f, trail.time);
+        Assert.Equal(new[] { 2f, 5f }, plane.GetComponentsInChildren<TrailRenderer>().Select(t => t.time));
     }
 
     [Fact]
