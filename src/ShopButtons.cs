@@ -35,9 +35,9 @@ public class ShopButtons : MonoBehaviour {
 
 
 
-	void OnPurchaseCompleted ( bool succeded , string product ){
-		if ( succeded ) {
-			SingletonBehaviour<ShopController>.instance.ConsumeProduct( product );
+	void OnPurchaseCompleted ( bool succeeded , string productId ){
+		if ( succeeded ) {
+			SingletonBehaviour<ShopController>.instance.ConsumeProduct( productId );
 		}
 	}
 
